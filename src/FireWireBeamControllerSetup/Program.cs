@@ -69,7 +69,8 @@ namespace FireWireBeamProInstall
                     MyProcess.StartInfo = Info;
                     MyProcess.Start();
                     MyProcess.WaitForExit();
-                    if (MyProcess.ExitCode != 0) { break; }
+                    // 3010: installed, a restart is required to finish
+                    if (MyProcess.ExitCode != 0 && MyProcess.ExitCode != 3010) { break; }
                 }
             }
         }
