@@ -18,11 +18,11 @@ namespace FireWireBeamProInstall
 
         static bool Is32BitOS()
         {
-            RegistryKey environmentKey = Registry.LocalMachine.OpenSubKey(@"Hardware\Description\System\CentralProcessor\0", false);
+            RegistryKey processorKey = Registry.LocalMachine.OpenSubKey(@"Hardware\Description\System\CentralProcessor\0", false);
 
-            foreach (var name in environmentKey.GetValueNames())
+            foreach (var name in processorKey.GetValueNames())
             {
-                var value = environmentKey.GetValue(name) as string;
+                var value = processorKey.GetValue(name) as string;
                 if (value != null)
                     return value.Contains("x86");
             }
